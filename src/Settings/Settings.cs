@@ -1,14 +1,12 @@
 using JTool.FileSystems;
 using JTool.FileSystems.Formatters;
 using JTool.FileSystems.PropertyControllers;
-using JTool.Core;
 using System;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Text;
 using System.Windows;
 using System.Windows.Media;
-using JTool.Security;
 
 namespace RalnoBex.Settings
 {
