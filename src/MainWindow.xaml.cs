@@ -127,6 +127,9 @@ namespace RalnoBex
                 // hundredths of a second. For example, 83450 ms looks up entry 8345.
                 if (_hasLyric) { _lyricWindow.ShowLyric(LYRIC[_player.Position / 10]); }
             };
+            // 資料夾瀏覽：磁碟機 → 資料夾 → 檔案
+            drive.SelectionChanged += (object s, SelectionChangedEventArgs e) => { dirList.Path = drive.Drive; };
+            dirList.PathChanged += (object s, EventArgs e) => { fileList.Path = dirList.Path; };
         }
 
         private void InitializeLyricWindow()
@@ -511,11 +514,13 @@ namespace RalnoBex
             if (_mute)
             {
                 volumeButton.Content = Application.Current.Resources["VolumeButtonContent_Mute"];
+                volumeButton.ToolTip = Application.Current.Resources["VolumeButtonTooltip_Mute"];
                 _player.Volume = 0;
             }
             else
             {
                 volumeButton.Content = Application.Current.Resources["VolumeButtonContent_Volume"];
+                volumeButton.ToolTip = Application.Current.Resources["VolumeButtonTooltip_Volume"];
                 _player.Volume = _volume;
             }
         }

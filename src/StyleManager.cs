@@ -77,51 +77,113 @@ namespace RalnoBex
 		/// </summary>
 		private void ApplyClassicStyle()
 		{
-
+			var COLOR = new Dictionary<string, Brush>
+			{
+				{ "1", SystemColors.ActiveCaptionBrush },
+				{ "1t", SystemColors.ActiveCaptionTextBrush },
+				{ "1b", SystemColors.ControlBrush },
+				{ "1f", SystemColors.ControlTextBrush },
+				{ "1m", SystemColors.HighlightBrush },
+				{ "1h", SystemColors.HighlightBrush },
+				{ "1d", SystemColors.GrayTextBrush },
+				{ "mask", SystemColors.ControlLightBrush },
+			};
+			ApplyColorList(COLOR, COLOR, COLOR);
 		}
 
 		private void ApplyMonochromeStyle()
 		{
-			// Brushes are replaced in the application resources, so DynamicResource references
-			// such as TitleBrush pick up the new values. Every key read here must exist in COLOR,
-			// or the indexer throws.
-			var RD = Application.Current.Resources;
-			var COLOR = CalculateMonochromeColorList();
+			var COLOR = CalculateMonochromeColorList(SETTING.PrimaryColor);
+			ApplyColorList(COLOR, COLOR, COLOR);
+		}
 
-			RD["BackgroundBrush"] = COLOR["1b"];
-			RD["BorderBrush"] = COLOR["1d"];
-			RD["TitleBrush"] = COLOR["1"];
-			RD["TitleContentBrush"] = COLOR["1t"];
-			RD["TitleButtonBrush"] = COLOR["1"];
-			RD["TitleButtonContentBrush"] = COLOR["1t"];
-			RD["PlaylistBrush"] = COLOR["1b"];
-			RD["PlaylistContentBrush"] = COLOR["1f"];
-			RD["PlaylistHighlightBrush"] = COLOR["1h"];
-			RD["PlaybackBrush"] = COLOR["1b"];
-			RD["PlaybackContentBrush"] = COLOR["1f"];
-			RD["StatusBrush"] = COLOR["1b"];
-			RD["StatusContentBrush"] = COLOR["1f"];
-			RD["SettingBrush"] = COLOR["1b"];
-			RD["SettingContentBrush"] = COLOR["1f"];
-			RD["SettingSelectionBrush"] = COLOR["1m"];
-			RD["SettingHighlightBrush"] = COLOR["1h"];
-			RD["SettingContentDisableBrush"] = COLOR["1d"];
-			RD["ButtonHoverBrush"] = COLOR["mask"];
+		/// <summary>
+		/// 配色組をリソースに適応する：タイトルと枠は基調、背景と文字は補助、強調は装飾の配色組
+		/// </summary>
+		private void ApplyColorList(Dictionary<string, Brush> primary, Dictionary<string, Brush> secondary, Dictionary<string, Brush> decorative)
+		{
+			// Brushes are replaced in the application resources, so DynamicResource references
+			// such as TitleBrush pick up the new values. Every key read here must exist in each
+			// list, or the indexer throws.
+			var RD = Application.Current.Resources;
+
+			RD["BackgroundBrush"] = secondary["1b"];
+			RD["BorderBrush"] = primary["1d"];
+			RD["TitleBrush"] = primary["1"];
+			RD["TitleContentBrush"] = primary["1t"];
+			RD["TitleButtonBrush"] = primary["1"];
+			RD["TitleButtonContentBrush"] = primary["1t"];
+			RD["PlaylistBrush"] = secondary["1b"];
+			RD["PlaylistContentBrush"] = secondary["1f"];
+			RD["PlaylistHighlightBrush"] = decorative["1h"];
+			RD["PlaybackBrush"] = secondary["1b"];
+			RD["PlaybackContentBrush"] = secondary["1f"];
+			RD["StatusBrush"] = secondary["1b"];
+			RD["StatusContentBrush"] = secondary["1f"];
+			RD["SettingBrush"] = secondary["1b"];
+			RD["SettingContentBrush"] = secondary["1f"];
+			RD["SettingSelectionBrush"] = decorative["1m"];
+			RD["SettingHighlightBrush"] = decorative["1h"];
+			RD["SettingContentDisableBrush"] = secondary["1d"];
+			RD["ButtonHoverBrush"] = decorative["mask"];
 		}
 
 		private void ApplyAutoColorationStyle()
 		{
-
+			ApplyColorList(CalculateMonochromeColorList(SETTING.PrimaryColor),
+				CalculateMonochromeColorList(SETTING.SecondaryColor),
+				CalculateMonochromeColorList(SETTING.DecorativeColor));
 		}
 
+		/// <summary>
+		/// 背景は基調の背景色から補助の背景色への縦のグラデーション
+		/// </summary>
 		private void ApplyAutoGradientStyle()
 		{
+			var primary = CalculateMonochromeColorList(SETTING.PrimaryColor);
+			var secondary = CalculateMonochromeColorList(SETTING.SecondaryColor);
+			ApplyColorList(primary, secondary, CalculateMonochromeColorList(SETTING.DecorativeColor));
 
+			var RD = Application.Current.Resources;
+			var gradient = new LinearGradientBrush(((SolidColorBrush)primary["1b"]).Color, ((SolidColorBrush)secondary["1b"]).Color, 90);
+			foreach (var key in new[] { "BackgroundBrush", "PlaylistBrush", "PlaybackBrush", "StatusBrush", "SettingBrush" })
+				RD[key] = gradient;
 		}
 
 		private void ApplyManualStyle()
 		{
+			ApplyColorList(
+				CalculateManualColorList(SETTING.PrimaryColor, SETTING.PrimaryText, SETTING.DarkPrimaryColor, SETTING.MiddlePrimaryColor, SETTING.BrightPrimaryColor),
+				CalculateManualColorList(SETTING.SecondaryColor, SETTING.SecondaryText, SETTING.DarkSecondaryColor, SETTING.MiddleSecondaryColor, SETTING.BrightSecondaryColor),
+				CalculateManualColorList(SETTING.DecorativeColor, SETTING.DecorativeText, SETTING.DarkDecorativeColor, SETTING.MiddleDecorativeColor, SETTING.BrightDecorativeColor));
+		}
 
+		/// <summary>
+		/// 手動の色から配色組を作る：背景は暗、選択は中、強調は明の色
+		/// </summary>
+		private Dictionary<string, Brush> CalculateManualColorList(Color main, Color text, Color dark, Color middle, Color bright)
+		{
+			return UseBlackAndWhiteText(new Dictionary<string, Brush>
+			{
+				{ "1", new SolidColorBrush(main) },
+				{ "1t", new SolidColorBrush(text) },
+				{ "1b", new SolidColorBrush(dark) },
+				{ "1f", new SolidColorBrush(text) },
+				{ "1m", new SolidColorBrush(middle) },
+				{ "1h", new SolidColorBrush(bright) },
+				{ "1d", new SolidColorBrush(main) },
+				{ "mask", new SolidColorBrush(ColorExtension.FromArgb(0x20, text)) },
+			}, main);
+		}
+
+		/// <summary>
+		/// 白黒の文字のみを使う場合、文字の色を暗い背景には白、明るい背景には黒にする
+		/// </summary>
+		private Dictionary<string, Brush> UseBlackAndWhiteText(Dictionary<string, Brush> list, Color main)
+		{
+			if (SETTING.UseBlackAndWhiteTextOnly)
+				list["1t"] = list["1f"] = CalculateDarkMode(SETTING.LuminanceMode, main) ? Brushes.White : Brushes.Black;
+			return list;
 		}
 
 		/// <summary>
@@ -147,11 +209,10 @@ namespace RalnoBex
 			}
 		}
 
-		private Dictionary<string, Brush> CalculateMonochromeColorList()
+		private Dictionary<string, Brush> CalculateMonochromeColorList(Color main)
 		{
 			// The names cross: middle holds LowBrightness, high holds MiddleBrightness and low
 			// holds HighBrightness.
-			var main = SETTING.PrimaryColor;
 			var middle = SETTING.LowBrightness;
 			var high = SETTING.MiddleBrightness;
 			var low = SETTING.HighBrightness;
@@ -194,7 +255,7 @@ namespace RalnoBex
 				brush.Add("mask", new SolidColorBrush(ColorExtension.FromArgb(0x20, Colors.Black)));
 			}
 
-			return brush;
+			return UseBlackAndWhiteText(brush, main);
 		}
 	}
 }

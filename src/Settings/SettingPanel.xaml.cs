@@ -19,6 +19,21 @@ namespace RalnoBex.Settings
         private const string SETTING_FILE = "EvteRix.jcfg";
 
         /// <summary>
+        /// Where the settings are kept when portable mode is off: the user's application-data
+        /// folder, under EvteRix.
+        /// </summary>
+        private static readonly string USER_SETTING_FILE = Path.Combine(
+            Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "EvteRix", SETTING_FILE);
+
+        /// <summary>
+        /// Relative like SETTING_FILE; what Console.WriteLine writes goes here while the debug log
+        /// is on.
+        /// </summary>
+        private const string LOG_FILE = "EvteRix.log";
+
+        private StreamWriter _log;
+
+        /// <summary>
         /// Stays false while InitializeComponent runs. XAML attributes such as slider
         /// Minimum/Maximum can raise ValueChanged or SelectionChanged before Setting exists, and
         /// the guarded handlers return early on this flag. It is set only once, as the
@@ -92,7 +107,7 @@ namespace RalnoBex.Settings
         /// </summary>
         public void LoadSetting()
         {
-            Setting = Setting.LoadFromFile(SETTING_FILE);
+            Setting = Setting.LoadFromFile(SETTING_FILE) ?? Setting.LoadFromFile(USER_SETTING_FILE);
             // A null result from LoadFromFile falls back to a default Setting, so the panel always
             // has an object to bind.
             if (Setting == null)
@@ -102,11 +117,14 @@ namespace RalnoBex.Settings
             StyleManager = new StyleManager(Setting.Style);
 
             this.ApplySettingToUI();
+            this.ApplyOutputLog(this.Setting.General.OutputLog);
         }
 
         public void SaveSetting()
         {
-            Setting.SaveToFile(SETTING_FILE, Setting);
+            string file = Setting.General.Portable ? SETTING_FILE : USER_SETTING_FILE;
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(file)));
+            Setting.SaveToFile(file, Setting);
         }
 
         /// <summary>
@@ -235,8 +253,15 @@ namespace RalnoBex.Settings
                 portableOff.IsChecked = true;
         }
 
+        /// <summary>
+        /// Saves to the place the mode names and removes the file at the other one.
+        /// </summary>
         private void ApplyPortable(bool portable)
         {
+            this.SaveSetting();
+            string old = portable ? USER_SETTING_FILE : SETTING_FILE;
+            if (File.Exists(old))
+                File.Delete(old);
         }
 
 
@@ -343,6 +368,7 @@ namespace RalnoBex.Settings
         private void DebugLog_Click(object sender, RoutedEventArgs e)
         {
             this.SetOutputLogSetting();
+            this.ApplyOutputLog(this.Setting.General.OutputLog);
         }
 
         private void SetOutputLogSetting()
@@ -352,13 +378,21 @@ namespace RalnoBex.Settings
 
         private void GetOutputLogSetting()
         {
-            // Checking only debugLog is enough to load the state. When the value is false,
-            // debugNone is left as it was.
-            debugLog.IsChecked = this.Setting.General.OutputLog;
+            if (this.Setting.General.OutputLog)
+                debugLog.IsChecked = true;
+            else
+                debugNone.IsChecked = true;
         }
 
+        /// <summary>
+        /// On: Console output is appended to LOG_FILE. Off: it goes to the standard output again.
+        /// </summary>
         private void ApplyOutputLog(bool enable)
         {
+            var old = _log;
+            _log = enable ? new StreamWriter(LOG_FILE, true) { AutoFlush = true } : null;
+            Console.SetOut(_log ?? new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+            old?.Dispose();
         }
 
         private void About_Click(object sender, RoutedEventArgs e)
@@ -420,11 +454,12 @@ namespace RalnoBex.Settings
         }
 
         /// <summary>
-        /// This does not move the slider. It sends the stored speed to the host so playback starts
-        /// at the saved rate.
+        /// Moves the slider to the stored speed and sends it to the host so playback starts at the
+        /// saved rate.
         /// </summary>
         private void GetPlaybackSpeedSetting()
         {
+            playbackSpeed.Value = this.Setting.Playback.PlaybackSpeed;
             this.OnRequiringUpdatePlaybackSpeed(new EventArgs<double>(this.Setting.Playback.PlaybackSpeed));
         }
 
@@ -835,9 +870,22 @@ namespace RalnoBex.Settings
             (secondaryColor.Background as SolidColorBrush).Color = this.Setting.Style.SecondaryColor;
             (decorativeColor.Background as SolidColorBrush).Color = this.Setting.Style.DecorativeColor;
 
+            // The palette colours, in the order of MANUAL_COLOR_BTNS; each button gets a brush of
+            // its own, which StyleColorButton_Click needs.
+            var style = this.Setting.Style;
+            var colors = new[]
+            {
+                style.PrimaryText, style.SecondaryText, style.DecorativeText,
+                style.DarkPrimaryColor, style.DarkSecondaryColor, style.DarkDecorativeColor,
+                style.MiddlePrimaryColor, style.MiddleSecondaryColor, style.MiddleDecorativeColor,
+                style.BrightPrimaryColor, style.BrightSecondaryColor, style.BrightDecorativeColor,
+            };
             var v = (type == StyleType.Manual) ? Visibility.Visible : Visibility.Collapsed;
-            foreach (var btn in MANUAL_COLOR_BTNS)
-                btn.Visibility = v;
+            for (int i = 0; i < MANUAL_COLOR_BTNS.Count; i++)
+            {
+                MANUAL_COLOR_BTNS[i].Visibility = v;
+                MANUAL_COLOR_BTNS[i].Background = new SolidColorBrush(colors[i]);
+            }
         }
 
         public void ApplyStyle()
@@ -848,6 +896,7 @@ namespace RalnoBex.Settings
         private void BlackAndWhiteOnly_Click(object sender, RoutedEventArgs e)
         {
             this.SetBlackAndWhiteTextSetting(blackAndWhiteOnly.IsChecked.GetValueOrDefault());
+            this.ApplyStyle();
         }
 
         private void SetBlackAndWhiteTextSetting(bool enable)

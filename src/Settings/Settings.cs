@@ -33,9 +33,8 @@ namespace RalnoBex.Settings
         public GeneralSetting(SerializationInfo info, StreamingContext context) :
             this()
         {
-            // Icon is neither written nor read here, so after a load it keeps its "Dingbat"
-            // default.
             Language = info.GetString("Language");
+            Icon = info.GetString("Icon");
             Portable = info.GetBoolean("Portable");
             RememberWindowSize = info.GetBoolean("RememberWindowSize");
             WindowState = (WindowState)info.GetValue("WindowState", typeof(WindowState));
@@ -50,6 +49,7 @@ namespace RalnoBex.Settings
         public void GetObjectData(SerializationInfo info, StreamingContext context)
         {
             info.AddValue("Language", Language);
+            info.AddValue("Icon", Icon);
             info.AddValue("Portable", Portable);
             info.AddValue("RememberWindowSize", RememberWindowSize);
             info.AddValue("WindowState", WindowState);
@@ -85,17 +85,18 @@ namespace RalnoBex.Settings
         public LyricSetting(SerializationInfo info, StreamingContext context) :
             this()
         {
-            // Opacity, FontWeight and RubyOffset are never written, so a loaded LyricSetting
-            // always holds their initializer values (1, Normal, 0).
             LoadLyric = info.GetBoolean("LoadLyric");
+            Opacity = info.GetDouble("Opacity");
             WindowSize = (Size)info.GetValue("WindowSize", typeof(Size));
             WindowPosition = (Point)info.GetValue("WindowPosition", typeof(Point));
             Font = info.GetString("Font");
             FontStyle = (FontStyle)info.GetValue("FontStyle", typeof(FontStyle));
+            FontWeight = (FontWeight)info.GetValue("FontWeight", typeof(FontWeight));
             FontStretch = (FontStretch)info.GetValue("FontStretch", typeof(FontStretch));
             FontSize = info.GetDouble("FontSize");
             FontColor = (Color)info.GetValue("FontColor", typeof(Color));
             RubySize = info.GetDouble("RubySize");
+            RubyOffset = info.GetDouble("RubyOffset");
             RubyColor = (Color)info.GetValue("RubyColor", typeof(Color));
             StrokeColor = (Color)info.GetValue("StrokeColor", typeof(Color));
             StrokeThickness = info.GetDouble("StrokeThickness");
@@ -108,14 +109,17 @@ namespace RalnoBex.Settings
         public void GetObjectData(SerializationInfo info, StreamingContext context)
         {
             info.AddValue("LoadLyric", LoadLyric);
+            info.AddValue("Opacity", Opacity);
             info.AddValue("WindowSize", WindowSize);
             info.AddValue("WindowPosition", WindowPosition);
             info.AddValue("Font", Font);
             info.AddValue("FontStyle", FontStyle);
+            info.AddValue("FontWeight", FontWeight);
             info.AddValue("FontStretch", FontStretch);
             info.AddValue("FontSize", FontSize);
             info.AddValue("FontColor", FontColor);
             info.AddValue("RubySize", RubySize);
+            info.AddValue("RubyOffset", RubyOffset);
             info.AddValue("RubyColor", RubyColor);
             info.AddValue("StrokeColor", StrokeColor);
             info.AddValue("StrokeThickness", StrokeThickness);
@@ -147,9 +151,9 @@ namespace RalnoBex.Settings
         public PlaybackSetting(SerializationInfo info, StreamingContext context) :
             this()
         {
-            // IgnoreBadMedia and Volume are not persisted; after a load they are true and 0.5
-            // whatever was set before saving.
+            IgnoreBadMedia = info.GetBoolean("IgnoreBadMedia");
             PlaybackSpeed = info.GetDouble("PlaybackSpeed");
+            Volume = info.GetDouble("Volume");
             RememberUnsavedList = info.GetBoolean("RememberUnsavedList");
             // UnsavedList starts as an empty array rather than null, so code that enumerates a
             // fresh instance does not need a null check.
@@ -167,7 +171,9 @@ namespace RalnoBex.Settings
 
         public void GetObjectData(SerializationInfo info, StreamingContext context)
         {
+            info.AddValue("IgnoreBadMedia", IgnoreBadMedia);
             info.AddValue("PlaybackSpeed", PlaybackSpeed);
+            info.AddValue("Volume", Volume);
             info.AddValue("RememberUnsavedList", RememberUnsavedList);
             info.AddValue("UnsavedList", UnsavedList);
             info.AddValue("RememberPlaylist", RememberPlaylist);

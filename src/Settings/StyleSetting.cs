@@ -254,9 +254,8 @@ namespace RalnoBex.Settings {
         /// </summary>
         public StyleSetting(SerializationInfo info, StreamingContext context)
             : this() {
-            // LuminanceMode is neither read here nor written below, so after a round trip it is
-            // back at its default, Auto.
             Type = (StyleType) info.GetValue("Type", typeof(StyleType));
+            LuminanceMode = (LuminanceMode) info.GetValue("LuminanceMode", typeof(LuminanceMode));
 
             UseBlackAndWhiteTextOnly = info.GetBoolean("UseBlackAndWhiteTextOnly");
 
@@ -305,6 +304,7 @@ namespace RalnoBex.Settings {
         /// </summary>
         public void GetObjectData(SerializationInfo info, StreamingContext context) {
             info.AddValue("Type", Type);
+            info.AddValue("LuminanceMode", LuminanceMode);
 
             info.AddValue("UseBlackAndWhiteTextOnly", UseBlackAndWhiteTextOnly);
 

@@ -48,7 +48,14 @@ namespace JTool.Media
         public override float Speed
         {
             get { return _speed; }
-            set { _media.SpeedRatio = _speed = value; }
+            set
+            {
+                _speed = value;
+                if (State == PlayerState.Playing)
+                {
+                    _media.SpeedRatio = value;
+                }
+            }
         }
 
         public override bool Open(string path)
