@@ -810,7 +810,7 @@ namespace RalnoBex
         /// <summary>覆蓋儲存播放清單</summary>
         private void SavePlaylist()
         {
-            if (PLM.Save(_playlistFile))
+            if (PLM.Save(_playlistFile, true))
             {
                 UpdateStatus(nameof(SavePlaylist), string.Format(RES["PlaylistSavedStatus"].ToString(), _playlistFile));
             }
@@ -822,7 +822,7 @@ namespace RalnoBex
             if (SAVE_DIALOG.ShowDialog() == true)
             {
                 string saved = SAVE_DIALOG.FileName;
-                if (PLM.Save(saved))
+                if (PLM.Save(saved, true))
                 {
                     _playlistFile = saved;
                     UpdateStatus(nameof(SaveNewPlaylist), string.Format(RES["PlaylistSavedStatus"].ToString(), _playlistFile));
