@@ -24,11 +24,6 @@ namespace System.Windows.Controls
 
         public FontDialog()
         {
-            Title = "Font";
-            Width = 360;
-            SizeToContent = SizeToContent.Height;
-            ResizeMode = ResizeMode.NoResize;
-            WindowStartupLocation = WindowStartupLocation.CenterOwner;
             _families.ItemsSource = Fonts.SystemFontFamilies.Select(f => f.Source).OrderBy(f => f).ToList();
             var panel = new StackPanel { Margin = new Thickness(10) };
             panel.Children.Add(_families);
@@ -40,8 +35,7 @@ namespace System.Windows.Controls
                 panel.Children.Add(row);
             }
             panel.Children.Add(_sample);
-            panel.Children.Add(DialogButtons.Create(this));
-            Content = panel;
+            DialogLayout.Fill(this, "Font", 360, panel);
             _families.SelectionChanged += (s, e) => UpdateSample();
             _styles.SelectionChanged += (s, e) => UpdateSample();
             _weights.SelectionChanged += (s, e) => UpdateSample();
