@@ -19,7 +19,7 @@ namespace System.Windows.Controls
             ItemsSource = new[] { FontStretches.UltraCondensed, FontStretches.ExtraCondensed, FontStretches.Condensed, FontStretches.SemiCondensed, FontStretches.Normal,
                                   FontStretches.SemiExpanded, FontStretches.Expanded, FontStretches.ExtraExpanded, FontStretches.UltraExpanded }
         };
-        private readonly TextBox _size = new TextBox();
+        private readonly TextBox _size = new TextBox { Tag = 12.0 };
         private readonly TextBlock _sample = new TextBlock { Text = "AaBbYyZz あア亜", Height = 80, Margin = new Thickness(0, 8, 0, 0) };
 
         public FontDialog()
