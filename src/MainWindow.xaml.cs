@@ -563,7 +563,7 @@ namespace RalnoBex
             // Position used when seeking.
             progressBar.Maximum = _player.Length;
             mediaLength.Content = ConvertIntToTime(_player.Length);
-            _player.Volume = (float)volumeBar.Value;
+            _player.Volume = _mute ? 0 : (float)volumeBar.Value;
             _player.Play();
         }
         /// <summary>嘗試讀取媒體相關歌詞</summary>
@@ -732,6 +732,8 @@ namespace RalnoBex
                     case MessageBoxResult.Yes:
                         if (string.IsNullOrWhiteSpace(_playlistFile)) { SaveNewPlaylist(); }
                         else { SavePlaylist(); }
+                        // A cancelled or failed save leaves the list as it is.
+                        if (PLM.IsModified) { return; }
                         break;
                     case MessageBoxResult.No:
                         break;
@@ -839,7 +841,8 @@ namespace RalnoBex
                 case MessageBoxResult.Yes:
                     if (string.IsNullOrWhiteSpace(_playlistFile)) { SaveNewPlaylist(); }
                     else { SavePlaylist(); }
-                    return true;
+                    // A successful save clears IsModified; a cancelled or failed one does not.
+                    return !PLM.IsModified;
                 case MessageBoxResult.No:
                     return true;
                 default:

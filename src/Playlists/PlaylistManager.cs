@@ -137,8 +137,11 @@ namespace RalnoBex.Playlists {
                 _playlist.AddRange(items);
             } else {
                 // New items are inserted into the shuffle list at random positions, whatever the
-                // insertion index.
+                // insertion index. Outside Shuffle mode the position moves past the inserted items.
                 _playlist.InsertRange(index, items);
+                if (Random != RandomMode.Shuffle && index <= PlaybackIndex) {
+                    PlaybackIndex += items.Length;
+                }
             }
             AddMediaToShuffledList(items);
             IsModified = true;
@@ -159,6 +162,8 @@ namespace RalnoBex.Playlists {
                 // being removed.
                 int d = _shuffle.FindIndex(p => { return p.ID == _playlist[i].ID; });
                 switch (Random) {
+                    // In Random mode the index only counts steps, but it must stay inside the list.
+                    case RandomMode.Random:
                     case RandomMode.Sequence:
                         if (i <= PlaybackIndex) {
                             PlaybackIndex--;
@@ -213,6 +218,7 @@ namespace RalnoBex.Playlists {
                 Playlist playlist = Playlist.Load(filename, CovnertExtNameToFormatter(filename));
                 if (playlist != null) {
                     IsModified = false;
+                    PlaybackIndex = -1;
                     _playlist.Clear();
                     foreach (string o in playlist) {
                         _playlist.Add(new PlaylistItem(o));
@@ -273,8 +279,12 @@ namespace RalnoBex.Playlists {
 
             foreach (PlaylistItem item in items) {
                 // The upper bound is exclusive, so Count + 1 allows the item to be placed at the
-                // very end.
-                _shuffle.Insert(R.Next(0, _shuffle.Count + 1), item);
+                // very end. In Shuffle mode an item placed at or before the position moves it on.
+                int at = R.Next(0, _shuffle.Count + 1);
+                if (Random == RandomMode.Shuffle && at <= PlaybackIndex) {
+                    PlaybackIndex++;
+                }
+                _shuffle.Insert(at, item);
             }
         }
 

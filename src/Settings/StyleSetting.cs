@@ -260,8 +260,9 @@ namespace RalnoBex.Settings {
             UseBlackAndWhiteTextOnly = info.GetBoolean("UseBlackAndWhiteTextOnly");
 
             PrimaryColor = (Color) info.GetValue("PrimaryColor", typeof(Color));
-            // The stored key "PrimaryBackground" maps to the Bright background. The Dark
-            // background has no key, so it comes back as the default colour.
+            // The stored key "PrimaryBackground" maps to the Bright background; the Dark
+            // background has a key of its own.
+            PrimaryDarkBackground = (Color) info.GetValue("PrimaryDarkBackground", typeof(Color));
             PrimaryBrightBackground = (Color) info.GetValue("PrimaryBackground", typeof(Color));
             PrimaryGrayscale = (Color) info.GetValue("PrimaryGrayscale", typeof(Color));
             PrimaryText = (Color) info.GetValue("PrimaryText", typeof(Color));
@@ -270,8 +271,8 @@ namespace RalnoBex.Settings {
             BrightPrimaryColor = (Color) info.GetValue("BrightPrimaryColor", typeof(Color));
 
             SecondaryColor = (Color) info.GetValue("SecondaryColor", typeof(Color));
-            // The same mapping applies here: "SecondaryBackground" holds the Bright background
-            // only.
+            // The same mapping applies here: "SecondaryBackground" holds the Bright background.
+            SecondaryDarkBackground = (Color) info.GetValue("SecondaryDarkBackground", typeof(Color));
             SecondaryBrightBackground = (Color) info.GetValue("SecondaryBackground", typeof(Color));
             SecondaryGrayscale = (Color) info.GetValue("SecondaryGrayscale", typeof(Color));
             SecondaryText = (Color) info.GetValue("SecondaryText", typeof(Color));
@@ -280,7 +281,8 @@ namespace RalnoBex.Settings {
             BrightSecondaryColor = (Color) info.GetValue("BrightSecondaryColor", typeof(Color));
 
             DecorativeColor = (Color) info.GetValue("DecorativeColor", typeof(Color));
-            // Here too "DecorativeBackground" holds the Bright background only.
+            // Here too "DecorativeBackground" holds the Bright background.
+            DecorativeDarkBackground = (Color) info.GetValue("DecorativeDarkBackground", typeof(Color));
             DecorativeBrightBackground = (Color) info.GetValue("DecorativeBackground", typeof(Color));
             DecorativeGrayscale = (Color) info.GetValue("DecorativeGrayscale", typeof(Color));
             DecorativeText = (Color) info.GetValue("DecorativeText", typeof(Color));
@@ -309,6 +311,7 @@ namespace RalnoBex.Settings {
             info.AddValue("UseBlackAndWhiteTextOnly", UseBlackAndWhiteTextOnly);
 
             info.AddValue("PrimaryColor", PrimaryColor);
+            info.AddValue("PrimaryDarkBackground", PrimaryDarkBackground);
             // Written under the shorter key name to match the read side.
             info.AddValue("PrimaryBackground", PrimaryBrightBackground);
             info.AddValue("PrimaryGrayscale", PrimaryGrayscale);
@@ -318,6 +321,7 @@ namespace RalnoBex.Settings {
             info.AddValue("BrightPrimaryColor", BrightPrimaryColor);
 
             info.AddValue("SecondaryColor", SecondaryColor);
+            info.AddValue("SecondaryDarkBackground", SecondaryDarkBackground);
             info.AddValue("SecondaryBackground", SecondaryBrightBackground);
             info.AddValue("SecondaryGrayscale", SecondaryGrayscale);
             info.AddValue("SecondaryText", SecondaryText);
@@ -326,6 +330,7 @@ namespace RalnoBex.Settings {
             info.AddValue("BrightSecondaryColor", BrightSecondaryColor);
 
             info.AddValue("DecorativeColor", DecorativeColor);
+            info.AddValue("DecorativeDarkBackground", DecorativeDarkBackground);
             info.AddValue("DecorativeBackground", DecorativeBrightBackground);
             info.AddValue("DecorativeGrayscale", DecorativeGrayscale);
             info.AddValue("DecorativeText", DecorativeText);

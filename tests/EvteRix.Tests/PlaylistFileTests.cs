@@ -59,8 +59,12 @@ namespace EvteRix.Tests
             Assert.Equal(new[] { "#EXTM3U", "#EXTINF:-1,01 - Ünïcode 曲", Media[0] }, File.ReadAllLines(file, Encoding.UTF8));
 
             File.WriteAllText(file, "#EXTM3U\n#EXTINF:10,Song\nMy Music/song.mp3\n", Encoding.UTF8);
+            plm.AddMedia(Media);
+            plm.JumpTo(2);
             Assert.True(plm.Load(file));
             Assert.Equal(Path.Combine(_folder, "My Music", "song.mp3"), plm.Single().Path);
+            // The shorter list starts from its top, not from the old position.
+            Assert.Equal(plm.Single().Path, plm.PreviousMedia());
         }
 
         [Fact]

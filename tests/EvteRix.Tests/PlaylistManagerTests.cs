@@ -52,6 +52,33 @@ namespace EvteRix.Tests
         }
 
         [Fact]
+        public void RemovingInRandomModeKeepsThePositionInsideTheList()
+        {
+            var plm = Build(20);
+            plm.Random = RandomMode.Random;
+            plm.JumpTo(19);
+            plm.RemoveMedia(Enumerable.Range(0, 10).ToArray());
+
+            plm.Random = RandomMode.Sequence;
+            Assert.Equal("18.mp3", plm.PreviousMedia());
+        }
+
+        [Theory]
+        [InlineData(RandomMode.Sequence)]
+        [InlineData(RandomMode.Shuffle)]
+        public void AddingBeforeTheCurrentItemKeepsIt(RandomMode mode)
+        {
+            var plm = Build(20);
+            plm.Random = mode;
+            // The last place in the playing order, so new items land before it.
+            string current = plm.PreviousMedia();
+
+            plm.AddMedia(Enumerable.Range(20, 10).Select(i => $"{i}.mp3").ToArray(), 0);
+            plm.PreviousMedia();
+            Assert.Equal(current, plm.NextMedia());
+        }
+
+        [Fact]
         public void NextPreviousAndJumpFollowTheListAndWrap()
         {
             var plm = Build(3);
