@@ -215,7 +215,7 @@ namespace RalnoBex.Playlists {
             try {
                 // The format is chosen from the file name's extension; unknown extensions are read
                 // as plain text.
-                Playlist playlist = Playlist.Load(filename, CovnertExtNameToFormatter(filename));
+                Playlist playlist = Playlist.Load(filename, ConvertExtNameToFormatter(filename));
                 if (playlist != null) {
                     IsModified = false;
                     PlaybackIndex = -1;
@@ -247,7 +247,7 @@ namespace RalnoBex.Playlists {
 
             try {
                 Playlist playlist = new Playlist(_playlist.Select(p => { return p.Path; }));
-                if (Playlist.Save(filename, playlist, CovnertExtNameToFormatter(filename), overwrite)) {
+                if (Playlist.Save(filename, playlist, ConvertExtNameToFormatter(filename), overwrite)) {
                     IsModified = false;
                     return true;
                 }
@@ -288,7 +288,7 @@ namespace RalnoBex.Playlists {
             }
         }
 
-        private IFormatter CovnertExtNameToFormatter(string filename) {
+        private IFormatter ConvertExtNameToFormatter(string filename) {
             // Names shorter than four characters have no extension to check and fall back to plain
             // text.
             if (filename.Length < 4) {
