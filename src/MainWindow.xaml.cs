@@ -45,8 +45,8 @@ namespace RalnoBex
         /// <summary>
         /// FilterIndex is 1-based, so 2 preselects the Extended M3U entry.
         /// </summary>
-        private readonly SaveFileDialog SAVE_DIALOG = new SaveFileDialog() { Filter = "Advanced stream redirector|*.asx|Extended M3U|*.m3u;*.m3u8|MS Windows Media Player Playlist|*.wpl|XML Shareable Playlist|*.xspf|General Playlist|*.txt", FilterIndex = 2 };
-        private readonly OpenFileDialog LOAD_DIALOG = new OpenFileDialog() { Filter = "All supported formats|*.asx;*.m3u;*.m3u8;*.wpl;*.xspf;*.txt|Advanced stream redirector|*.asx|Extended M3U|*.m3u;*.m3u8|MS Windows Media Player Playlist|*.wpl|XML Shareable Playlist|*.xspf|General Playlist|*.txt" };
+        private readonly SaveFileDialog SAVE_DIALOG = new SaveFileDialog() { Filter = SAVE_FILTER, FilterIndex = 2 };
+        private readonly OpenFileDialog LOAD_DIALOG = new OpenFileDialog() { Filter = LOAD_FILTER };
         // 各類功能實體
         private readonly PlaylistManager PLM = new PlaylistManager();
         private readonly DynamicLyric LYRIC = new DynamicLyric();
@@ -79,7 +79,7 @@ namespace RalnoBex
             // button properties.
             InitializeComponent();
             settingPanel.LoadSetting();
-            IntiializeResource();
+            InitializeResource();
             InitializeEventHandler();
             HELPER = new BorderlessWindowHelper(this) { Title = titleBar, Minimize = minimizeButton, Maximize = maximizeButton, Close = closeButton };
             ApplySetting();
@@ -92,7 +92,7 @@ namespace RalnoBex
             InitializeLyricWindow();
         }
         // 事件、回呼函式 -------
-        private void IntiializeResource()
+        private void InitializeResource()
         {
 
         }
@@ -689,7 +689,7 @@ namespace RalnoBex
             if (fileList.SelectedItems.Count == 0) { Console.WriteLine(VisualTreeHelper.HitTest(this, e.GetPosition(this)).VisualHit.ToString()); return; }
             string[] items = new string[fileList.SelectedItems.Count];
             fileList.SelectedItems.CopyTo(items, 0);
-            PLM.AddMedia(GenerateMediaPathes(fileList.Path, items));
+            PLM.AddMedia(GenerateMediaPaths(fileList.Path, items));
             fileList.SelectedIndex = -1;
             playlist.Items.Refresh();
         }
@@ -699,7 +699,7 @@ namespace RalnoBex
             if (fileList.SelectedItems.Count == 0) { return; }
             string[] items = new string[fileList.SelectedItems.Count];
             fileList.SelectedItems.CopyTo(items, 0);
-            PLM.AddMedia(GenerateMediaPathes(fileList.Path, items));
+            PLM.AddMedia(GenerateMediaPaths(fileList.Path, items));
             fileList.SelectedIndex = -1;
             playlist.Items.Refresh();
         }
@@ -709,7 +709,7 @@ namespace RalnoBex
             if (fileList.Items.Count <= 0) { return; }
             string[] items = new string[fileList.Items.Count];
             fileList.Items.CopyTo(items, 0);
-            PLM.AddMedia(GenerateMediaPathes(fileList.Path, items));
+            PLM.AddMedia(GenerateMediaPaths(fileList.Path, items));
             playlist.Items.Refresh();
         }
 
@@ -752,7 +752,7 @@ namespace RalnoBex
         /// <param name="path">完整路徑前綴</param>
         /// <param name="files">檔案名稱集合</param>
         /// <returns>結合後的路徑陣列</returns>
-        private string[] GenerateMediaPathes(string path, IEnumerable<string> files)
+        private string[] GenerateMediaPaths(string path, IEnumerable<string> files)
         {
             // Count() is evaluated on the sequence each time it is called. An empty or null input
             // gives an empty array.
