@@ -157,7 +157,7 @@ namespace RalnoBex.Settings
             this.GetLyricFontSetting();
             this.GetRubySizeSetting();
             this.GetStrokeSizeSetting();
-            this.GetLyricOffsetSetting();
+            this.GetRubyOffsetSetting();
 
             this.GetBrightnessStyle();
             this.GetBlackAndWhiteTextSetting();
@@ -536,7 +536,7 @@ namespace RalnoBex.Settings
             this.SetRememberPlayModeSetting(false, true);
         }
 
-        private void RememberNoNone_Click(object sender, RoutedEventArgs e)
+        private void RememberNoMode_Click(object sender, RoutedEventArgs e)
         {
             this.SetRememberPlayModeSetting(false, false);
         }
@@ -564,7 +564,7 @@ namespace RalnoBex.Settings
                 if (Setting.Playback.RememberRandomMode)
                     rememberRandomMode.IsChecked = true;
                 else
-                    rememberNoNone.IsChecked = true;
+                    rememberNoMode.IsChecked = true;
             }
         }
 
@@ -788,21 +788,21 @@ namespace RalnoBex.Settings
             strokeSize.Value = Setting.Lyric.StrokeThickness;
         }
 
-        private void LyricOffset_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+        private void RubyOffset_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
             if (!INIT_UI)
                 return;
 
-            this.SetLyricOffsetSetting(e.NewValue);
+            this.SetRubyOffsetSetting(e.NewValue);
             this.OnRequiringUpdateLyricSetting();
         }
 
-        private void SetLyricOffsetSetting(double offset)
+        private void SetRubyOffsetSetting(double offset)
         {
             Setting.Lyric.RubyOffset = offset;
         }
 
-        private void GetLyricOffsetSetting()
+        private void GetRubyOffsetSetting()
         {
             lyricRubyOffset.Value = Setting.Lyric.RubyOffset;
         }
