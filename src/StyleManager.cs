@@ -205,30 +205,28 @@ namespace RalnoBex
 				default:  /* 背景色の輝度値 */
 					// Only the red channel of the grayscale colour is compared, and exactly 128
 					// counts as light.
-					return main.Grayscale(System.Windows.Media.AlphaCalculation.Ignore).R < GRAY;
+					return main.Grayscale(AlphaCalculation.Ignore).R < GRAY;
 			}
 		}
 
 		private Dictionary<string, Brush> CalculateMonochromeColorList(Color main)
 		{
-			// The names cross: middle holds LowBrightness, high holds MiddleBrightness and low
-			// holds HighBrightness.
-			var middle = SETTING.LowBrightness;
-			var high = SETTING.MiddleBrightness;
-			var low = SETTING.HighBrightness;
+			var low = SETTING.LowBrightness;
+			var middle = SETTING.MiddleBrightness;
+			var high = SETTING.HighBrightness;
 
 			var (H0, S0, L0, D0) = main.ToHsl();
 
-			// 1t uses middle when the grayscale red exceeds 128 and low otherwise, so 128 itself
-			// takes low.
+			// 1t uses low when the grayscale red exceeds 128 and high otherwise, so 128 itself
+			// takes high.
 			var brush = new Dictionary<string, Brush>(10)
 			{
 				{ "1", new SolidColorBrush(main) },
 				{ "1m", new SolidColorBrush(
-					ColorExtension.FromHsl(H0, S0, L0, high))
+					ColorExtension.FromHsl(H0, S0, L0, middle))
 				},
 				{ "1t", new SolidColorBrush(
-					ColorExtension.FromHsl(H0, S0, L0, main.Grayscale(System.Windows.Media.AlphaCalculation.Ignore).R > GRAY ? middle : low))
+					ColorExtension.FromHsl(H0, S0, L0, main.Grayscale(AlphaCalculation.Ignore).R > GRAY ? low : high))
 				},
 			};
 
@@ -240,8 +238,8 @@ namespace RalnoBex
 				// Lightness drops by 0.1 only when L0 exceeds 0.05, so L0 0.5 gives 0.4 while L0
 				// 0.03 stays 0.03.
 				brush.Add("1f", new SolidColorBrush(ColorExtension.FromHsl(H0, S0, L0 > .05 ? L0 - .1 : L0, D0 + .6)));
-				brush.Add("1h", new SolidColorBrush(ColorExtension.FromHsl(H0, S0, L0 - .5, middle)));
-				brush.Add("1d", new SolidColorBrush(ColorExtension.FromHsl(H0, S0, L0, high)));
+				brush.Add("1h", new SolidColorBrush(ColorExtension.FromHsl(H0, S0, L0 - .5, low)));
+				brush.Add("1d", new SolidColorBrush(ColorExtension.FromHsl(H0, S0, L0, middle)));
 				// Alpha 0x20 is 32 of 255, about 12.5% opacity; the mask is white in the dark
 				// branch and black in the light branch.
 				brush.Add("mask", new SolidColorBrush(ColorExtension.FromArgb(0x20, Colors.White)));
@@ -250,8 +248,8 @@ namespace RalnoBex
 			{
 				brush.Add("1b", new SolidColorBrush(ColorExtension.FromHsl(H0, S0, L0 - .1, D0 + .3)));
 				brush.Add("1f", new SolidColorBrush(ColorExtension.FromHsl(H0, S0, L0 > .05 ? L0 - .1 : L0, D0 - .6)));
-				brush.Add("1h", new SolidColorBrush(ColorExtension.FromHsl(H0, S0, L0 - .5, low)));
-				brush.Add("1d", new SolidColorBrush(ColorExtension.FromHsl(H0, S0, L0, high)));
+				brush.Add("1h", new SolidColorBrush(ColorExtension.FromHsl(H0, S0, L0 - .5, high)));
+				brush.Add("1d", new SolidColorBrush(ColorExtension.FromHsl(H0, S0, L0, middle)));
 				brush.Add("mask", new SolidColorBrush(ColorExtension.FromArgb(0x20, Colors.Black)));
 			}
 
