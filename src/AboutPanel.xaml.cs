@@ -11,10 +11,10 @@ namespace RalnoBex
 		public AboutPanel()
 		{
 			this.InitializeComponent();
-			title.Content = System.Reflection.Assembly.GetEntryAssembly().GetCustomAttribute<System.Reflection.AssemblyTitleAttribute>().Title;
-			version.Content = System.Reflection.Assembly.GetEntryAssembly().GetName().Version;
-			author.Content = System.Reflection.Assembly.GetEntryAssembly().GetCustomAttribute<System.Reflection.AssemblyCompanyAttribute>().Company;
-			copyright.Content = System.Reflection.Assembly.GetEntryAssembly().GetCustomAttribute<System.Reflection.AssemblyCopyrightAttribute>().Copyright;
+			title.Content = Assembly.GetEntryAssembly().GetCustomAttribute<AssemblyTitleAttribute>().Title;
+			version.Content = Assembly.GetEntryAssembly().GetName().Version;
+			author.Content = Assembly.GetEntryAssembly().GetCustomAttribute<AssemblyCompanyAttribute>().Company;
+			copyright.Content = Assembly.GetEntryAssembly().GetCustomAttribute<AssemblyCopyrightAttribute>().Copyright;
 		}
 
 		private void Button_Click(object sender, System.Windows.RoutedEventArgs e)

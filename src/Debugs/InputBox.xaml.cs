@@ -10,13 +10,13 @@ namespace RalnoBex.Debugs {
 
         public string Value { get { return value.Text; } }
 
-        private InputBox(string p, string t, string r) {
+        private InputBox(string message, string title, string placeholder) {
             InitializeComponent();
 
-            prompt.Text = p;
+            prompt.Text = message;
             // A null title would throw here; the public Show passes "" by default.
-            Title = t.Length > 0 ? t : APP_NAME;
-            value.Text = r;
+            Title = title.Length > 0 ? title : APP_NAME;
+            value.Text = placeholder;
             value.Focus();
             value.SelectAll();
         }
