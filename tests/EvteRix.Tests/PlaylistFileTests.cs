@@ -18,7 +18,7 @@ namespace EvteRix.Tests
 
         public void Dispose()
         {
-            Directory.Delete(Path.Combine(_folder), true);
+            Directory.Delete(_folder, true);
         }
 
         private string[] Media => new[]
